@@ -11,6 +11,6 @@ public partial class Exit : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        DataOper.isLogin.UserExit(Page);
+        isLogin.UserExit(Page);
     }
 }
