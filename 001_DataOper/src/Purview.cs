@@ -18,7 +18,7 @@ namespace DataOper
         {
             // Codes are split on commas only; spaces around inner codes stay, so "1, 2" holds "1"
             // and " 2", and " 2" never matches "2". A null string throws here.
-            list = new ArrayList(purviewstr.Trim().Split(','));
+            list = new ArrayList(purviewstr.Trim().Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
         }
         public bool UserLook()
         {
@@ -48,7 +48,7 @@ namespace DataOper
             return this.list.Contains("30");
         }
         /// <summary>
-        /// Counts split entries, not distinct or valid codes: "" gives 1, "1,1" gives 2.
+        /// Counts the non-empty entries, not distinct or valid codes: "" gives 0, "1,1" gives 2.
         /// </summary>
         public int PurviewCount()
         {

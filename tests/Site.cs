@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using DataOper;
+
+// Reaches the site that ./run test serves, as a browser would.
+static class Site
+{
+    public const string Root = "http://127.0.0.1:8080/";
+
+    /// <summary>A browser; signed in as the user when one is given (the cookies Default.aspx sets).</summary>
+    public static HttpClient Browser(object userId = null)
+    {
+        var cookies = new CookieContainer();
+        if (userId != null)
+        {
+            cookies.Add(new Uri(Root), new Cookie("@UserName", userId.ToString()));
+            cookies.Add(new Uri(Root), new Cookie("@Name", Uri.EscapeDataString("测试老师")));
+        }
+        return new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = false }) { BaseAddress = new Uri(Root) };
+    }
+
+    public static string Get(this HttpClient b, string url) => b.GetStringAsync(url).Result;
+
+    /// <summary>Posts a page's form back with its hidden fields, the given fields and the clicked button.</summary>
+    public static string Submit(this HttpClient b, string url, string button, params string[] fields)
+    {
+        var form = new MultipartFormDataContent();
+        foreach (Match m in Regex.Matches(b.Get(url), "type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+            form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
+        for (int i = 0; i < fields.Length; i += 2)
+            form.Add(new StringContent(fields[i + 1]), fields[i]);
+        form.Add(new StringContent("x"), button);
+        return b.PostAsync(url, form).Result.Content.ReadAsStringAsync().Result;
+    }
+
+    /// <summary>A new user holding the given rights; gives the user's id.</summary>
+    public static int NewUser(string purview, string password = "pw")
+    {
+        string name = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        var u = new User();
+        object id = u.Insert("老师" + name, name, password, "");
+        u.UserPurview(purview, id);
+        return Convert.ToInt32(id);
+    }
+
+    public static string All = string.Join(",", Enumerable.Range(1, 46));
+}
