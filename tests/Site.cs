@@ -25,17 +25,23 @@ static class Site
 
     public static string Get(this HttpClient b, string url) => b.GetStringAsync(url).Result;
 
-    /// <summary>Posts a page's form back with its hidden fields, the given fields and the clicked button.</summary>
-    public static string Submit(this HttpClient b, string url, string button, params string[] fields)
+    /// <summary>Posts a page's form back with its hidden fields, the given fields (a byte[] is a file) and the clicked button.</summary>
+    public static HttpResponseMessage Post(this HttpClient b, string url, string button, params object[] fields)
     {
         var form = new MultipartFormDataContent();
         foreach (Match m in Regex.Matches(b.Get(url), "type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
             form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
         for (int i = 0; i < fields.Length; i += 2)
-            form.Add(new StringContent(fields[i + 1]), fields[i]);
+        {
+            if (fields[i + 1] is byte[] file) form.Add(new ByteArrayContent(file), (string)fields[i], "upload.BAK");
+            else form.Add(new StringContent((string)fields[i + 1]), (string)fields[i]);
+        }
         form.Add(new StringContent("x"), button);
-        return b.PostAsync(url, form).Result.Content.ReadAsStringAsync().Result;
+        return b.PostAsync(url, form).Result;
     }
+
+    public static string Submit(this HttpClient b, string url, string button, params object[] fields) =>
+        b.Post(url, button, fields).Content.ReadAsStringAsync().Result;
 
     /// <summary>A new user holding the given rights; gives the user's id.</summary>
     public static int NewUser(string purview, string password = "pw")

@@ -25,6 +25,7 @@ public partial class Admin_Databasebackup : System.Web.UI.Page
         para.Value = path;        
         SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, sql, para);
         TransportFile(path);
+        Response.End();
        
     }
     public void TransportFile(string path)
