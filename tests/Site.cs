@@ -4,12 +4,17 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Web.Script.Serialization;
 using DataOper;
+using Xunit;
 
 // Reaches the site that ./run test serves, as a browser would.
 static class Site
 {
     public const string Root = "http://127.0.0.1:8080/";
+
+    // read from App.config before System.Web (JavaScriptSerializer, HttpContext) takes over the configuration
+    static Site() => Assert.NotNull(SqlHelper.conn);
 
     /// <summary>A browser; signed in as the user when one is given (the cookies Default.aspx sets).</summary>
     public static HttpClient Browser(object userId = null)
@@ -42,6 +47,23 @@ static class Site
 
     public static string Submit(this HttpClient b, string url, string button, params object[] fields) =>
         b.Post(url, button, fields).Content.ReadAsStringAsync().Result;
+
+    /// <summary>Sends an action to a list page's handler; gives its JSON answer.</summary>
+    public static Dictionary<string, object> Call(this HttpClient b, string handler, params string[] fields)
+    {
+        var form = new Dictionary<string, string>();
+        for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+        string json = b.PostAsync(handler, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+        return (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(json);
+    }
+
+    /// <summary>The row of the handler's last page (where new rows land) whose column holds the value.</summary>
+    public static Dictionary<string, object> Last(this HttpClient b, string handler, string column, string value, params string[] filter)
+    {
+        int pages = ((int)b.Call(handler, new[] { "action", "list" }.Concat(filter).ToArray())["count"] + 9) / 10;
+        var rows = (object[])b.Call(handler, new[] { "action", "list", "page", pages.ToString() }.Concat(filter).ToArray())["rows"];
+        return rows.Cast<Dictionary<string, object>>().FirstOrDefault(r => Equals(r[column], value));
+    }
 
     /// <summary>A new user holding the given rights; gives the user's id.</summary>
     public static int NewUser(string purview, string password = "pw")

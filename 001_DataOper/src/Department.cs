@@ -57,8 +57,8 @@ namespace DataOper
         }
         public DataTable Select()
         {
-            // Always returns null.
-            return null;
+            string sqlstr = "SELECT [CID], [DepartmentName], [Beizhu] FROM [J1_Department]";
+            return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr);
         }
         /// <summary>
         /// 选择分页记录
