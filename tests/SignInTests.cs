@@ -28,7 +28,7 @@ public class SignInTests
     }
 
     /// <summary>Runs Default's own click handler in-process, the check code placed in its session.</summary>
-    static HttpContext SignIn(string user, string password, string code = "AB12")
+    internal static HttpContext SignIn(string user, string password, string code = "AB12")
     {
         Assert.NotNull(SqlHelper.conn);  // read from App.config before System.Web takes over the configuration
         var page = new _Default();
@@ -63,13 +63,10 @@ public class SignInTests
     }
 
     [Fact]
-    public void WrongPasswordAndBlockedUserGetTheirMessages()
+    public void WrongPasswordIsRefused()
     {
-        Assert.Contains("用户名或密码错误", (string)SignIn("admin", "nope").Items["output"]);
-        int id = Site.NewUser("1");
-        new User().setEnter(id, 1);
-        HttpContext c = SignIn((string)new User().SelectUpdate(id)["UserName"], "pw");
-        Assert.Contains("该用户已禁止登录", (string)c.Items["output"]);
+        HttpContext c = SignIn("admin", "nope");
+        Assert.Contains("用户名或密码错误", (string)c.Items["output"]);
         Assert.DoesNotContain("@UserName", c.Response.Cookies.AllKeys);
     }
 
