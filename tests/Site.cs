@@ -57,6 +57,10 @@ static class Site
         return (Dictionary<string, object>)new JavaScriptSerializer().DeserializeObject(json);
     }
 
+    /// <summary>Asserts that the handler did the action (its answer is a message, not an error).</summary>
+    public static void Ok(Dictionary<string, object> answer) =>
+        Assert.True(answer.ContainsKey("message"), answer.ContainsKey("error") ? (string)answer["error"] : "no message");
+
     /// <summary>The row of the handler's last page (where new rows land) whose column holds the value.</summary>
     public static Dictionary<string, object> Last(this HttpClient b, string handler, string column, string value, params string[] filter)
     {

@@ -84,7 +84,8 @@ namespace DataOper
         /// </summary>
         public DataTable Select()
         {
-            return null;
+            string strSql = "SELECT [CID], [StudentID], [Term], [course], [score] FROM [J1_CourseScore]";
+            return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, strSql);
         }
 
         /// <summary>

@@ -142,20 +142,13 @@ namespace DataOper
         {
             return this.list.Contains("27");
         }
-        /// <summary>
-        /// Uses the same code "27" as StudentScoreInsert, so these three rights are always granted
-        /// or denied together.
-        /// </summary>
         public bool StudentScoreEdit()
         {
-            return this.list.Contains("27");
+            return this.list.Contains("28");
         }
-        /// <summary>
-        /// Shares code "27" with StudentScoreInsert and StudentScoreEdit.
-        /// </summary>
         public bool StudentScoreDelete()
         {
-            return this.list.Contains("27");
+            return this.list.Contains("29");
         }
 
         public bool ClassLook()

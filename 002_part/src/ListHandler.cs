@@ -30,7 +30,7 @@ public abstract class ListHandler : IHttpHandler
         else
         {
             P = new Purview(new User().getUserPruview(isLogin.getUser()));
-            result = Do(context.Request["action"]) ?? Error("未知的操作！");
+            result = Do(this["action"]) ?? Error("未知的操作！");
         }
         context.Response.ContentType = "application/json";
         context.Response.Write(new JavaScriptSerializer().Serialize(result));

@@ -32,6 +32,19 @@ function fields(form) {
     return Array.prototype.filter.call($(form).querySelectorAll('input,select,textarea'), function (i) { return i.id; });
 }
 
+// 把记录填入表单并显示，没有的字段留空（下拉框选"选择"）
+function fill(form, row) {
+    fields(form).forEach(function (i) { i.value = row[i.id] == null ? (i.tagName == 'SELECT' ? '0' : '') : row[i.id]; });
+    show(form, true);
+}
+
+// 表单的值，以输入框的 id 为名
+function values(form) {
+    var data = {};
+    fields(form).forEach(function (i) { data[i.id] = i.value; });
+    return data;
+}
+
 // handler 处理程序；count 总条数 (PageCount)；key 编号列；columns [[列名, 标题, 可选 function (row) 给出 HTML]]；
 // box 放表格的元素；form 表单元素，其中输入框的 id 就是字段名；canEdit 给不给修改链接
 function ListPage(handler, count, key, columns, box, form, canEdit) {
@@ -62,6 +75,7 @@ ListPage.prototype.load = function (page) {
 };
 
 ListPage.prototype.draw = function (rows) {
+    this.rows = rows;
     var self = this, html = '<table border="1" cellspacing="0" cellpadding="4"><tr><th><input type="checkbox" class="all" /></th>';
     this.columns.forEach(function (c) { html += '<th>' + c[1] + '</th>'; });
     html += (this.canEdit ? '<th>修改</th>' : '') + '</tr>';
@@ -99,17 +113,13 @@ ListPage.prototype.remove = function () {
 ListPage.prototype.edit = function (id) {
     var self = this;
     this.id = id || '';
-    if (!id) return this.fill({});
-    call(this.handler, { action: 'get', id: id }, function (r) { self.fill(r.row); });
-};
-
-ListPage.prototype.fill = function (row) {
-    fields(this.form).forEach(function (i) { i.value = row[i.id] == null ? (i.tagName == 'SELECT' ? '0' : '') : row[i.id]; });
-    show(this.form, true);
+    if (!id) return fill(this.form, {});
+    call(this.handler, { action: 'get', id: id }, function (r) { fill(self.form, r.row); });
 };
 
 ListPage.prototype.save = function () {
-    var self = this, data = { action: this.id ? 'edit' : 'add', id: this.id };
-    fields(this.form).forEach(function (i) { data[i.id] = i.value; });
+    var self = this, data = values(this.form);
+    data.action = this.id ? 'edit' : 'add';
+    data.id = this.id;
     call(this.handler, data, function (r) { alert(r.message); show(self.form, false); self.load(self.page); });
 };
