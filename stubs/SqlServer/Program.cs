@@ -73,7 +73,11 @@ class Session
             {
                 var (type, status, msg) = Read();
                 if (type < 0) break;
-                if ((status & 0x18) != 0 && tranId != 0) Exec("ROLLBACK", null);  // the pool's connection reset
+                if ((status & 0x18) != 0 && tranId != 0)  // the pool's connection reset ends an open transaction
+                {
+                    tranId = 0;
+                    Exec("ROLLBACK", null);
+                }
                 var r = new BinaryReader(new MemoryStream(msg), Encoding.Unicode);
                 switch (type)
                 {
@@ -87,7 +91,11 @@ class Session
                 }
             }
         }
-        catch (Exception e) when (e is IOException || e is EndOfStreamException || e is ObjectDisposedException) { }
+        catch (Exception e)
+        {
+            // a closed connection ends the session quietly; anything else is told, and ends only this session
+            if (!(e is IOException || e is ObjectDisposedException)) Console.Error.WriteLine(e);
+        }
         finally
         {
             db?.Dispose();
@@ -178,7 +186,7 @@ class Session
             }
             else throw new InvalidDataException("transaction request " + request);
         }
-        catch (Exception e) when (e is SqliteException || e is InvalidDataException)
+        catch (Exception e)
         {
             Error(w, e.Message);
             w.Write(Done(0xFD, 2, 0, 0));
@@ -257,7 +265,7 @@ class Session
                 if (st.Kind == "USE") { }
                 else if (st.Kind == "BACKUP" || st.Kind == "RESTORE")
                 {
-                    string path = st.File.StartsWith("@") ? (string)values.First(v => v.Item1 == st.File).Item2 : st.File;
+                    string path = st.File.StartsWith("@") ? (string)values.First(v => v.Item1.Equals(st.File, StringComparison.OrdinalIgnoreCase)).Item2 : st.File;
                     if (st.Kind == "BACKUP")
                     {
                         using var dest = Program.Open(path);
@@ -280,7 +288,7 @@ class Session
                 w.Write(Done(rpc ? 0xFF : 0xFD, 1, 0, 0));
             }
         }
-        catch (Exception e) when (e is SqliteException || e is InvalidDataException || e is FormatException)
+        catch (Exception e)
         {
             Error(w, e.Message);
             failed = true;
@@ -303,7 +311,9 @@ class Session
         using var reader = cmd.ExecuteReader();
         if (reader.FieldCount == 0)
             return (kind == "INSERT" ? 0xC3 : kind == "DELETE" ? 0xC4 : kind == "UPDATE" ? 0xC5 : 0, reader.RecordsAffected);
-        Result.Write(reader, w, collation);
+        var rows = new Tokens();  // whole, or not at all when a value fails
+        Result.Write(reader, rows, collation);
+        w.Write(rows.ToArray());
         return (0, 0);
     }
 

@@ -150,7 +150,7 @@ static class Result
         for (int i = 0; i < n; i++)
         {
             try { decl[i] = r.GetDataTypeName(i).ToUpperInvariant(); }
-            catch (InvalidOperationException) { decl[i] = ""; }
+            catch (Exception) { decl[i] = ""; }
         }
         for (; any; any = r.Read())
         {
