@@ -50,8 +50,7 @@ namespace DataOper
         /// </summary>
         public DataRow SelectItem(object id)
         {
-            string sqlstr = "SELECT S.[StudentID], S.[S_Number], S.[S_Name], S.[S_Class], C.[LearnLevel]+'_'+C.[ClassName] as ClassName, D.[DepartmentName]" +
-                " FROM ([J1_StudentInfo] as S left join [J1_Class] as C on S.S_Class = C.ClassID) left join [J1_Department] as D on C.Department = D.CID where S.[StudentID]=@ID";
+            string sqlstr = "SELECT " + Columns + " FROM " + From + " where S.[StudentID]=@ID";
             SqlParameter prmid = new SqlParameter("@ID", SqlDbType.Int);
             prmid.Value = id;
             DataTable dt = SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr, prmid);
@@ -75,8 +74,7 @@ namespace DataOper
             if (PageSize > 0)
             {
                 List<SqlParameter> paras = new List<SqlParameter>();
-                string sqlstr = "Select * From (Select Top " + PageSize + " * From (Select Top " + pageSize * pageindex +
-                    " S.[StudentID], S.[S_Number], S.[S_Name], S.[S_Class], C.[LearnLevel]+'_'+C.[ClassName] as ClassName, D.[DepartmentName] From " + From +
+                string sqlstr = "Select * From (Select Top " + PageSize + " * From (Select Top " + pageSize * pageindex + " " + Columns + " From " + From +
                     Where(classid, department, paras) + " order by S.StudentID) AS T order by StudentID desc) as A";
                 return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr, paras.ToArray());
             }
@@ -96,6 +94,8 @@ namespace DataOper
             string sqlstr = "Select Count(*) From " + From + Where(classid, department, paras);
             return Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sqlstr, paras.ToArray()));
         }
+        //学生带班级名称（学制_班级）与系部名称
+        private const string Columns = "S.[StudentID], S.[S_Number], S.[S_Name], S.[S_Class], C.[LearnLevel]+'_'+C.[ClassName] as ClassName, D.[DepartmentName]";
         private const string From = "([J1_StudentInfo] as S left join [J1_Class] as C on S.S_Class = C.ClassID) left join [J1_Department] as D on C.Department = D.CID";
         //按班级、系部筛选的条件
         private static string Where(object classid, object department, List<SqlParameter> paras)
