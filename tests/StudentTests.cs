@@ -90,7 +90,6 @@ public class StudentTests
     {
         string id = NewStudent(tag, NewClass(tag));
         Site.Ok(Admin.Call(H, "action", "scoreadd", "id", id, "term", "2024-1", "xml", "<r><c s=\"90\">语文</c><c s=\"80\">数学</c></r>"));
-        Assert.Equal("2024-1", Rows(Admin.Call(H, "action", "scoreterms", "id", id)).Single()["Term"]);
         var scores = Rows(Admin.Call(H, "action", "scores", "id", id, "term", "2024-1"));
         Site.Ok(Admin.Call(H, "action", "scoreedit", "xml", "<r><c S=\"95\" C=\"语文\">" + scores[0]["CID"] + "</c></r>"));
         Site.Ok(Admin.Call(H, "action", "scoredelete", "cid", scores[1]["CID"].ToString()));
@@ -105,7 +104,6 @@ public class StudentTests
         Assert.Contains("已有评语", (string)Admin.Call(H, "action", "pinyuadd", "id", id, "term", tag, "Pinyu", "又一条")["error"]);
         var row = (Dictionary<string, object>)Admin.Call(H, "action", "pinyu", "id", id, "term", tag)["row"];
         Site.Ok(Admin.Call(H, "action", "pinyuedit", "cid", row["CID"].ToString(), "Pinyu", "勤奋好学"));
-        Assert.Equal(tag, Rows(Admin.Call(H, "action", "pinyuterms", "id", id)).Single()["Term"]);
         Assert.Equal("勤奋好学", new Pinyu().SelectTerm(id, tag)["Pinyu"]);
         Site.Ok(Admin.Call(H, "action", "pinyudelete", "term", tag));
         Assert.Null(Admin.Call(H, "action", "pinyu", "id", id, "term", tag)["row"]);

@@ -88,8 +88,6 @@ public class StudentListHandler : ListHandler
         CourseScore c = new CourseScore();
         switch (action)
         {
-            case "scoreterms":
-                return Allow(P.StudentScoreLook(), () => Table(c.SelectShort(this["id"])));
             case "scores":
                 return Allow(P.StudentScoreLook(), () => Table(c.SelectTerm(this["id"], this["term"])));
             case "scoreadd":
@@ -115,8 +113,6 @@ public class StudentListHandler : ListHandler
         Pinyu p = new Pinyu();
         switch (action)
         {
-            case "pinyuterms":
-                return Allow(P.PinyuLook(), () => Table(p.SelectShort(this["id"])));
             case "pinyu":
                 return Allow(P.PinyuLook(), () =>
                 {
