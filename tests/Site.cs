@@ -65,9 +65,11 @@ static class Site
     public static Dictionary<string, object> Last(this HttpClient b, string handler, string column, string value, params string[] filter)
     {
         int pages = ((int)b.Call(handler, new[] { "action", "list" }.Concat(filter).ToArray())["count"] + 9) / 10;
-        var rows = (object[])b.Call(handler, new[] { "action", "list", "page", pages.ToString() }.Concat(filter).ToArray())["rows"];
-        return rows.Cast<Dictionary<string, object>>().FirstOrDefault(r => Equals(r[column], value));
+        return Rows(b.Call(handler, new[] { "action", "list", "page", pages.ToString() }.Concat(filter).ToArray())).FirstOrDefault(r => Equals(r[column], value));
     }
+
+    /// <summary>The rows of a handler's answer.</summary>
+    public static Dictionary<string, object>[] Rows(Dictionary<string, object> answer, string key = "rows") => ((object[])answer[key]).Cast<Dictionary<string, object>>().ToArray();
 
     /// <summary>A new user holding the given rights; gives the user's id.</summary>
     public static int NewUser(string purview, string password = "pw")

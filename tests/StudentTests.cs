@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using DataOper;
 using Xunit;
+using static Site;
 
 // Students and their per-term records through the student page's handler, and the two print pages.
 public class StudentTests
@@ -11,8 +12,6 @@ public class StudentTests
     const string H = "Admin/StudentList.ashx";
     static readonly HttpClient Admin = Site.Browser(1);
     readonly string tag = Guid.NewGuid().ToString("N").Substring(0, 8);
-
-    static Dictionary<string, object>[] Rows(Dictionary<string, object> answer, string key = "rows") => ((object[])answer[key]).Cast<Dictionary<string, object>>().ToArray();
 
     /// <summary>A class of its own department, both named after the tag; gives the class id.</summary>
     string NewClass(string name)

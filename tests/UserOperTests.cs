@@ -22,7 +22,7 @@ public class UserOperTests
     {
         Assert.Contains("new ListPage('UserOper.ashx'", Admin.Get("Admin/UserOper.aspx"));
         string id = Add("wang1");
-        var rows = ((object[])Admin.Call(Handler, "action", "list", "page", "1")["rows"]).Cast<Dictionary<string, object>>();
+        var rows = Site.Rows(Admin.Call(Handler, "action", "list", "page", "1"));
         Assert.DoesNotContain(rows, r => (int)r["UserID"] == 1);
         Assert.Contains("已存在", (string)Admin.Call(Handler, "action", "add", "TeacherName", "x", "UserName", "admin", "PassWord", "p", "Beizhu", "")["error"]);
         Assert.NotNull(new User().Login("wang1", "pw"));
