@@ -30,7 +30,7 @@ public class SignInTests
     /// <summary>Runs Default's own click handler in-process, the check code placed in its session.</summary>
     internal static HttpContext SignIn(string user, string password, string code = "AB12")
     {
-        Assert.NotNull(SqlHelper.conn);  // read from App.config before System.Web takes over the configuration
+        Assert.True(Site.Configured);  // App.config read before System.Web takes over the configuration
         var page = new _Default();
         var output = new StringWriter();
         var context = new HttpContext(new HttpRequest("Default.aspx", Site.Root + "Default.aspx", ""), new HttpResponse(output));
@@ -54,11 +54,20 @@ public class SignInTests
         return context;
     }
 
+    /// <summary>A browser whose "@UserName" cookie holds the given value.</summary>
+    static HttpClient Sending(string cookie)
+    {
+        var b = new HttpClient { BaseAddress = new Uri(Site.Root) };
+        b.DefaultRequestHeaders.Add("Cookie", "@UserName=" + cookie);
+        return b;
+    }
+
     [Fact]
     public void RightCodeAndPasswordSetCookiesAndOpenMainScreen()
     {
         HttpContext c = SignIn("admin", "admin");
-        Assert.Equal("1", c.Response.Cookies["@UserName"].Value);
+        Assert.NotEqual("1", c.Response.Cookies["@UserName"].Value);
+        Assert.Contains("<frameset", Sending(c.Response.Cookies["@UserName"].Value).Get("DH/index.aspx"));
         Assert.EndsWith("DH/index.aspx", c.Response.RedirectLocation);
     }
 
@@ -91,6 +100,7 @@ public class SignInTests
         Assert.Contains("/Default.aspx'", index);
         Assert.DoesNotContain("<frameset", index);
         Assert.Contains("<frameset", Site.Browser(1).Get("DH/index.aspx"));
+        Assert.DoesNotContain("<frameset", Sending("1").Get("DH/index.aspx"));
         HttpResponseMessage exit = Site.Browser(1).GetAsync("Exit.aspx").Result;
         Assert.Contains("location.href='Default.aspx'", exit.Content.ReadAsStringAsync().Result);
         Assert.Contains(exit.Headers.GetValues("Set-Cookie"), c => c.StartsWith("@UserName=;") && c.Contains("expires="));

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Web.Configuration;
 using System.Web.Script.Serialization;
 using DataOper;
 using Xunit;
@@ -13,8 +15,22 @@ static class Site
 {
     public const string Root = "http://127.0.0.1:8080/";
 
-    // read from App.config before System.Web (JavaScriptSerializer, HttpContext) takes over the configuration
-    static Site() => Assert.NotNull(SqlHelper.conn);
+    /// <summary>Read from App.config before System.Web (JavaScriptSerializer, HttpContext) takes over the configuration:
+    /// the connection string, and the site's machineKey, which System.Web takes only from a hosted site's Web.config,
+    /// so that a test seals the sign-in cookie as the site does. True once done; Site's first use does it.</summary>
+    public static readonly bool Configured;
+
+    static Site()
+    {
+        Assert.NotNull(SqlHelper.conn);
+        var keys = (MachineKeySection)ConfigurationManager.GetSection("system.web/machineKey");
+        var used = (MachineKeySection)WebConfigurationManager.GetWebApplicationSection("system.web/machineKey");
+        used.ValidationKey = keys.ValidationKey;
+        used.DecryptionKey = keys.DecryptionKey;
+        used.Validation = keys.Validation;
+        used.Decryption = keys.Decryption;
+        Configured = true;
+    }
 
     /// <summary>A browser; signed in as the user when one is given (the cookies Default.aspx sets).</summary>
     public static HttpClient Browser(object userId = null)
@@ -22,7 +38,7 @@ static class Site
         var cookies = new CookieContainer();
         if (userId != null)
         {
-            cookies.Add(new Uri(Root), new Cookie("@UserName", userId.ToString()));
+            cookies.Add(new Uri(Root), new Cookie("@UserName", isLogin.protectUser(userId.ToString())));
             cookies.Add(new Uri(Root), new Cookie("@Name", Uri.EscapeDataString("测试老师")));
         }
         return new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = false }) { BaseAddress = new Uri(Root) };

@@ -1,5 +1,7 @@
 using System;
+using System.Text;
 using System.Web;
+using System.Web.Security;
 using System.Web.UI;
 using DataOper;
 
@@ -44,7 +46,7 @@ public class isLogin
     public static bool isLoginSystem()
     {
         HttpCookie Objt_cook = HttpContext.Current.Request.Cookies["@UserName"];
-        if (Objt_cook != null && Objt_cook.Value !="")
+        if (Objt_cook != null && Objt_cook.Value !="" && getUser() != null)
             return true;
         else return false;
     }
@@ -79,11 +81,23 @@ public class isLogin
         
         return System.Web.HttpUtility.HtmlDecode(Objt_cook.Value);
     }
-    //取出MSChool-manage系统登陆名
+    //取出MSChool-manage系统登陆名：Cookie 中以站点 machineKey 加密签名的用户编号，被改动或伪造时为 null
     public static string getUser()
     {
         HttpCookie Objt_cook = HttpContext.Current.Request.Cookies["@UserName"];
-        return Objt_cook.Value;
+        try
+        {
+            return Encoding.UTF8.GetString(MachineKey.Unprotect(HttpServerUtility.UrlTokenDecode(Objt_cook.Value), "@UserName"));
+        }
+        catch (Exception)
+        {
+            return null;
+        }
+    }
+    //登录时写入 Cookie "@UserName" 的值
+    public static string protectUser(string userId)
+    {
+        return HttpServerUtility.UrlTokenEncode(MachineKey.Protect(Encoding.UTF8.GetBytes(userId), "@UserName"));
     }
 
     //弹出对话框并返回登陆页面

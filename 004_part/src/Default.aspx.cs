@@ -56,7 +56,7 @@ public partial class _Default : System.Web.UI.Page
         }
 
         HttpCookie cookie = new HttpCookie("@UserName");
-        cookie.Value = dr["UserID"].ToString();
+        cookie.Value = isLogin.protectUser(dr["UserID"].ToString());
 
         HttpCookie cookie2 = new HttpCookie("@Name");
         cookie2.Value = HttpUtility.UrlEncode(dr["TeacherName"].ToString());
