@@ -11,7 +11,9 @@ public class AdminPageTests
         int id = Site.NewUser("1", "old");
         string name = (string)new User().SelectUpdate(id)["UserName"];
         HttpClient b = Site.Browser(id);
-        Assert.Contains("用户名或密码错误", b.Submit("Admin/AdminPs.aspx", "btnSubmit", "txtUsername", name, "txtPassword", "bad", "txtNewPassword", "n", "txtNewPasswordTow", "n"));
+        string refused = b.Submit("Admin/AdminPs.aspx?from=it's", "btnSubmit", "txtUsername", name, "txtPassword", "bad", "txtNewPassword", "n", "txtNewPasswordTow", "n");
+        Assert.Contains("用户名或密码错误", refused);
+        Assert.Contains("AdminPs.aspx?from=it\\u0027s';", refused);
         Assert.Contains("两次密码输入不一致", b.Submit("Admin/AdminPs.aspx", "btnSubmit", "txtUsername", name, "txtPassword", "old", "txtNewPassword", "n1", "txtNewPasswordTow", "n2"));
         Assert.Contains("已修改口令", b.Submit("Admin/AdminPs.aspx", "btnSubmit", "txtUsername", name, "txtPassword", "old", "txtNewPassword", "new", "txtNewPasswordTow", "new"));
         Assert.NotNull(new User().Login(name, "new"));

@@ -40,6 +40,18 @@ public class DataTests
         Assert.Equal(0, c.SelectAll(10, last + 1).Rows.Count);
     }
 
+    [Fact]
+    public void ClassInsertGivesTheNewIdAndGetDataNumbersOnlyTheRowsItsSearchKeeps()
+    {
+        int teacher = Site.NewUser("");
+        var c = new Class();
+        c.Insert("一班", "2020", teacher, 0, "");
+        object id = c.Insert("二班", "2020", teacher, 0, "");
+        Assert.Equal("二班", c.SelectItem(id)["ClassName"]);
+        Assert.Equal("二班", c.GetData(1, 0, "", "C1.ClassID = " + id).Rows[0]["ClassName"]);
+        Assert.Equal(teacher, new User().GetData(1, 0, "", "UserID = " + teacher).Rows[0]["UserID"]);
+    }
+
     static XmlDocument Xml(string xml)
     {
         var doc = new XmlDocument();

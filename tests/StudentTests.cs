@@ -98,14 +98,16 @@ public class StudentTests
     [Fact]
     public void OneCommentPerTerm()
     {
-        string id = NewStudent(tag, NewClass(tag));
+        string classId = NewClass(tag), id = NewStudent(tag, classId), other = NewStudent(tag + "o", classId);
+        Site.Ok(Admin.Call(H, "action", "pinyuadd", "id", other, "term", tag, "Pinyu", "同学的评语"));
         Site.Ok(Admin.Call(H, "action", "pinyuadd", "id", id, "term", tag, "Pinyu", "勤奋"));
         Assert.Contains("已有评语", (string)Admin.Call(H, "action", "pinyuadd", "id", id, "term", tag, "Pinyu", "又一条")["error"]);
         var row = (Dictionary<string, object>)Admin.Call(H, "action", "pinyu", "id", id, "term", tag)["row"];
         Site.Ok(Admin.Call(H, "action", "pinyuedit", "cid", row["CID"].ToString(), "Pinyu", "勤奋好学"));
         Assert.Equal("勤奋好学", new Pinyu().SelectTerm(id, tag)["Pinyu"]);
-        Site.Ok(Admin.Call(H, "action", "pinyudelete", "term", tag));
+        Site.Ok(Admin.Call(H, "action", "pinyudelete", "id", id, "term", tag));
         Assert.Null(Admin.Call(H, "action", "pinyu", "id", id, "term", tag)["row"]);
+        Assert.Equal("同学的评语", new Pinyu().SelectTerm(other, tag)["Pinyu"]);
     }
 
     [Fact]

@@ -51,6 +51,7 @@ namespace DataOper
                     }
                 }
             }
+            str4 = HttpUtility.JavaScriptStringEncode(str4);
             string str = string.IsNullOrEmpty(message) ? string.Format(str3, str4) : string.Format(format, message, str4);
             page.Response.Write(str);
             page.Response.End();

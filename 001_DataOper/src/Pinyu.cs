@@ -82,14 +82,15 @@ namespace DataOper
             return  System.Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, SqlString));   
               
         }
-        public bool Delete(object Term)
+        public bool Delete(object Term, object StudentID)
         {
-            string SqlString = " DELETE FROM [J1_Pinyu] WHERE [Term] = @Term";
+            string SqlString = " DELETE FROM [J1_Pinyu] WHERE [Term] = @Term And [StudentID] = @StudentID";
             SqlParameter Term_para = new SqlParameter("@Term", SqlDbType.NVarChar);
             Term_para.Value = Term;
+            SqlParameter StudentID_para = new SqlParameter("@StudentID", SqlDbType.Int);
+            StudentID_para.Value = StudentID;
 
-
-          int i=  SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, SqlString, Term_para);
+          int i=  SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, SqlString, Term_para, StudentID_para);
           if (i > 0) { return true; }
           else return false;
 

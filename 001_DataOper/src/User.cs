@@ -194,7 +194,7 @@ namespace DataOper
             SqlParameter parameterValue = new SqlParameter("@UserID", SqlDbType.Int) {
                 Value = userid
             };
-            return SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue }).ToString();
+            return Convert.ToString(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue }));
         }
 
         public DataRow Login(string username, string password)
@@ -222,7 +222,7 @@ namespace DataOper
 
         public DataTable GetData(int pageSize, int startIndex, string orderByColumn, string searchExpression)
         {
-            string sql = "Select * From (Select (Select Count(*)+1 From J1_User as U2 where  U1.UserID>U2.UserID ) as rownum, [UserID], [TeacherName], [UserName], [PassWord], [Beizhu],[Purview] FROM [J1_User] as U1 {0}) as A   WHERE A.rownum BETWEEN {2} AND {3} {1} ";
+            string sql = "Select * From (Select (Select Count(*)+1 From (Select [UserID] From J1_User {0}) as U2 where  U1.UserID>U2.UserID ) as rownum, [UserID], [TeacherName], [UserName], [PassWord], [Beizhu],[Purview] FROM [J1_User] as U1 {0}) as A   WHERE A.rownum BETWEEN {2} AND {3} {1} ";
             string str3 = string.IsNullOrEmpty(orderByColumn) ? string.Empty : ("ORDER BY " + orderByColumn);
             string str4 = string.IsNullOrEmpty(searchExpression) ? string.Empty : ("WHERE " + searchExpression);
             sql = string.Format(sql, str4, str3, startIndex + 1, startIndex + pageSize);

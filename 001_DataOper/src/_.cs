@@ -34,7 +34,7 @@ namespace DataOper
             SqlParameter beizhu_para = new SqlParameter("@beizhu", SqlDbType.NVarChar);
             beizhu_para.Value = beizhu;
 
-            object i = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, SqlString, ClassName_para, LearnLevel_para, ClassTeacher_para, Department_para, beizhu_para);
+            object i = SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, SqlString, ClassName_para, LearnLevel_para, ClassTeacher_para, Department_para, beizhu_para);
 
             if (!(Convert.IsDBNull(i) || i == null))
             {
@@ -190,7 +190,7 @@ namespace DataOper
 
         public DataTable GetData(int pageSize, int startIndex, string orderByColumn, string searchExpression)
         {
-            string sql = "Select * From (Select (Select Count(*)+1 From J1_Class as U2 where " +
+            string sql = "Select * From (Select (Select Count(*)+1 From (Select C1.ClassID From [J1_Class] as C1 inner join J1_User as U1 on C1.ClassTeacher = U1.UserID {0}) as U2 where " +
                   " C1.ClassID>U2.ClassID ) as rownum, [ClassID], [ClassName], [LearnLevel], U1.TeacherName as ClassTeacher,C1.[beizhu] FROM [J1_Class] as C1 inner join J1_User as U1 on C1.ClassTeacher = U1.UserID {0} ) as A " +
                   "  WHERE A.rownum BETWEEN {2} AND {3} {1} ";
 

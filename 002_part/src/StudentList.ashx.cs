@@ -126,7 +126,7 @@ public class StudentListHandler : ListHandler
             case "pinyuedit":
                 return Allow(P.PinyuEdit(), () => Result(p.Update(this["Pinyu"], this["cid"]), "已保存！", "保存失败！"));
             case "pinyudelete":
-                return Allow(P.PinyuDelete(), () => Deleted(p.Delete(this["term"])));
+                return Allow(P.PinyuDelete(), () => Deleted(p.Delete(this["term"], this["id"])));
         }
         return null;
     }

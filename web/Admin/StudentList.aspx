@@ -35,7 +35,7 @@
 <textarea id="newScores" rows="3" cols="30" placeholder="每行一门：课程 分数"></textarea>
 <button id="scoreAdd" onclick="addScores()">添加成绩</button></div>
 <div id="pinyuBox"><h4>评语</h4><textarea id="Pinyu" rows="4" cols="60"></textarea><br />
-<button id="pinyuSave" onclick="savePinyu()">保存评语</button> <button id="pinyuDelete" onclick="deletePinyu()">删除本学期全部学生的评语</button></div>
+<button id="pinyuSave" onclick="savePinyu()">保存评语</button> <button id="pinyuDelete" onclick="deletePinyu()">删除本学期评语</button></div>
 </div>
 <script>
 <%= pmtlist %>
@@ -188,7 +188,7 @@ function savePinyu() {
 }
 
 function deletePinyu() {
-    if (confirm('确定删除该学期全部学生的评语吗？')) call(H, { action: 'pinyudelete', term: term }, function (r) { alert(r.message); loadPinyu(); });
+    if (confirm('确定删除该学期的评语吗？')) call(H, { action: 'pinyudelete', id: student.StudentID, term: term }, function (r) { alert(r.message); loadPinyu(); });
 }
 </script>
 </body>
