@@ -1,3 +1,4 @@
+using System.Net;
 using System.Net.Http;
 using DataOper;
 using Xunit;
@@ -30,6 +31,9 @@ public class AdminPageTests
         string refused = Site.Browser(Site.NewUser("1,35")).Get("Admin/DingGangsxSet.aspx");
         Assert.Contains("你没有设置顶岗实习标准的权限", refused);
         Assert.DoesNotContain("btnSubmit", refused);
+        HttpResponseMessage posted = Site.Browser(Site.NewUser("1,35")).Post(Site.Browser(1), "Admin/DingGangsxSet.aspx", "btnSubmit", "txtDGXZTJ", "无权限时的标准");
+        Assert.Contains("你没有设置顶岗实习标准的权限", posted.Content.ReadAsStringAsync().Result);
+        Assert.Equal("品行端正，成绩合格", new DGXX().Select());
     }
 
     [Fact]
@@ -38,7 +42,11 @@ public class AdminPageTests
         HttpClient admin = Site.Browser(1);
         new DGXX().Insert("备份时的标准");
         HttpResponseMessage backup = admin.Post("Admin/Databasebackup.aspx", "BtnBackup");
-        Assert.EndsWith(".BAK", backup.Content.Headers.ContentDisposition.FileName);
+        string name = backup.Content.Headers.ContentDisposition.FileName;
+        Assert.EndsWith(".BAK", name);
+        Assert.NotEqual(HttpStatusCode.OK, Site.Browser().GetAsync("Admin/databasebackup/" + name).Result.StatusCode);
+        Assert.Contains("/Default.aspx'", Site.Browser().Get("Admin/Databasebackup.aspx"));
+        Assert.Contains("你没有备份和还原数据库的权限", Site.Browser(Site.NewUser(Site.All)).Get("Admin/Databasebackup.aspx"));
         byte[] file = backup.Content.ReadAsByteArrayAsync().Result;
         Assert.DoesNotContain("</html>", System.Text.Encoding.ASCII.GetString(file));
         new DGXX().Insert("备份后的标准");

@@ -47,10 +47,13 @@ static class Site
     public static string Get(this HttpClient b, string url) => b.GetStringAsync(url).Result;
 
     /// <summary>Posts a page's form back with its hidden fields, the given fields (a byte[] is a file) and the clicked button.</summary>
-    public static HttpResponseMessage Post(this HttpClient b, string url, string button, params object[] fields)
+    public static HttpResponseMessage Post(this HttpClient b, string url, string button, params object[] fields) => b.Post(b, url, button, fields);
+
+    /// <summary>Posts the form back with the hidden fields of the page as another browser got it.</summary>
+    public static HttpResponseMessage Post(this HttpClient b, HttpClient page, string url, string button, params object[] fields)
     {
         var form = new MultipartFormDataContent();
-        foreach (Match m in Regex.Matches(b.Get(url), "type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
+        foreach (Match m in Regex.Matches(page.Get(url), "type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
             form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
         for (int i = 0; i < fields.Length; i += 2)
         {

@@ -32,7 +32,7 @@ public class StudentTests
     {
         string a = NewClass(tag + "a"), b = NewClass(tag + "b");
         string one = NewStudent(tag + "1", a), two = NewStudent(tag + "2", b);
-        Assert.Contains("<option value=系" + tag + "b>", Admin.Get("Admin/StudentList.aspx"));
+        Assert.Contains("<option value=\"系" + tag + "b\">", Admin.Get("Admin/StudentList.aspx"));
         var byClass = Admin.Call(H, "action", "list", "Class", a, "Department", "0");
         Assert.Equal(1, byClass["count"]);
         Assert.Equal(tag + "1", Rows(byClass)[0]["S_Number"]);

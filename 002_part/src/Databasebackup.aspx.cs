@@ -14,7 +14,16 @@ public partial class Admin_Databasebackup : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-
+        if (!isLogin.isLoginSystem())
+        {
+            isLogin.back(Page);
+        }
+        //备份与还原整个数据库只由内置管理员（用户 1）进行
+        if (isLogin.getUser() != "1")
+        {
+            Context.Response.Write("你没有备份和还原数据库的权限！");
+            Context.Response.End();
+        }
     }
     protected void BtnBackup_Click(object sender, EventArgs e)
     {
@@ -107,7 +116,7 @@ public partial class Admin_Databasebackup : System.Web.UI.Page
     {
         if (FileUpload1.HasFile)
         {
-            string filename = Path.GetFileName(FileUpload1.FileName);
+            string filename = Oper.DateTimeID() + ".BAK";
             string path = Server.MapPath("~/Admin/backUp/") + filename;
             SqlParameter para = new SqlParameter("@Path", SqlDbType.NVarChar);
             para.Value =path;

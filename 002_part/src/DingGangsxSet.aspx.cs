@@ -16,15 +16,14 @@ public partial class Admin_DingGangsxSet : System.Web.UI.Page
       {
           isLogin.back(Page);
       }
-      if (!IsPostBack)
-      {
         Purview p = new Purview(new User().getUserPruview(isLogin.getUser()));
         if(!p.DGXXEdit())
         {
           Context.Response.Write("你没有设置顶岗实习标准的权限！");
           Context.Response.End();
         }
-
+      if (!IsPostBack)
+      {
         txtDGXZTJ.Text = new DGXX().Select();
       }
     }

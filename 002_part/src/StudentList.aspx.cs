@@ -166,7 +166,7 @@ public partial class Admin_StudentList : System.Web.UI.Page
         DataTable dt = d.Fill();
         foreach (DataRow dr in dt.Rows)
         {
-            departmentList.Append("<option value=" + dr["DepartmentName"] + ">" + 
+            departmentList.Append("<option value=\"" + dr["DepartmentName"] + "\">" + 
                 dr["DepartmentName"] + "</option>");
         }
         departmentList.Append(" <option   value='0'  selected=\"selected\">选择</option>");
