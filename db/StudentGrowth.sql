@@ -1,4 +1,4 @@
--- StudentGrowth: the tables that 001_DataOper reads and writes, and the rows the site needs to start.
+-- StudentGrowth: the tables that DataOper reads and writes, and the rows the site needs to start.
 CREATE TABLE [J1_User] (
     [UserID] int PRIMARY KEY IDENTITY(1,1),
     [TeacherName] nvarchar(50),
