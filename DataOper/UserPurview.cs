@@ -1,0 +1,55 @@
+namespace DataOper
+{
+    /// <summary>
+    /// 用戶權足標誌編號--2012-08-03
+    /// </summary>
+    internal enum UserPurview : int
+    {
+        UserLook = 1,
+        UserAdd,
+        UserDelete,
+        UserEdit,
+        UserPurviewEidt,
+        StudentLook,
+        StudentInsert,
+        StudentEdit,
+        StudentDelete,
+        chpjLook,
+        chpjInsert,
+        chpjEdit,
+        chpjDelete,
+        zxinfoLook,
+        zxinfoInsert,
+        zxinfoEdit,
+        zxinfoDelete,
+        weijiLook,
+        weijiInsert,
+        weijiEdit,
+        weijiDelete,
+        yxbxLook,
+        yxbxInsert,
+        yxbxEdit,
+        yxbxDelete,
+        StudentScoreLook,
+        StudentScoreInsert,
+        StudentScoreEdit,
+        StudentScoreDelete,
+        UserEnterSet,
+        ClassLook,
+        ClassAdd,
+        ClassEidt,
+        ClassDelete,
+        AppLook,
+        AppAdd,
+        AppEdit,
+        AppDelete,
+        PinyuLook,
+        PinyuAdd,
+        PinyuDelete,
+        PinyuEdit,
+        DGXXEdit,
+        DepartmentInsert,
+        DepartmentEdit,
+        DepartmentDelete
+    }
+}
