@@ -32,11 +32,11 @@ namespace DataOper
         {
             return this.list.Contains("3");
         }
-        public bool UserEidt()
+        public bool UserEdit()
         {
             return this.list.Contains("4");
         }
-        public bool UserPuviewEdit()
+        public bool UserPurviewEdit()
         {
             return this.list.Contains("5");
         }
@@ -159,7 +159,7 @@ namespace DataOper
         {
             return this.list.Contains("32");
         }
-        public bool ClassEidt()
+        public bool ClassEdit()
         {
             return this.list.Contains("33");
         }

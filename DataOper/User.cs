@@ -188,7 +188,7 @@ namespace DataOper
             return false;
         }
 
-        public string getUserPruview(object userid)
+        public string getUserPurview(object userid)
         {
             string str = "Select Purview From J1_User where UserID =@UserID";
             SqlParameter parameterValue = new SqlParameter("@UserID", SqlDbType.Int) {
@@ -253,7 +253,7 @@ namespace DataOper
             return false;
         }
 
-        public bool isTeahcerClass(object id)
+        public bool isTeacherClass(object id)
         {
             string ids = ToIdList(id);
             if (ids == "")

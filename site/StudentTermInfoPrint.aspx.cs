@@ -47,7 +47,7 @@ public partial class StudentTermInfoPrint : System.Web.UI.Page
               pingyu=drPinyu["Pinyu"].ToString();
               }
 
-            DataTable dt=  new ZJFK().SelectTerm(id,Term);
+            DataTable dt=  new JZFK().SelectTerm(id,Term);
               foreach (DataRow dr in dt.Rows)
               {
                  jzfklist.AppendLine(dr["JZFK"].ToString());               

@@ -119,7 +119,7 @@ public class StudentTests
         new chpj().Insert(id, "2024-1", "尊敬师长", "优");
         new CourseScore().Insert(id, "2024-1", "英语", 88);
         new Pinyu().Insert(id, "2024-1", "品学兼优");
-        new ZJFK().Insert("2024-1", id, "家长很满意");
+        new JZFK().Insert("2024-1", id, "家长很满意");
         new Pinyu().Insert(id, "2025-1", "继续努力");
         string student = Admin.Get("Admin/StudentPrint.aspx?id=" + id);
         Assert.Contains("学生" + tag, student);

@@ -19,7 +19,7 @@ public partial class Admin_AppCriterion : System.Web.UI.Page
         }
       if (!IsPostBack)
         {
-            Purview p = new Purview(new User().getUserPruview(isLogin.getUser()));
+            Purview p = new Purview(new User().getUserPurview(isLogin.getUser()));
             if (!p.AppLook())
             {
                 Context.Response.Write("你没有查看权限！");

@@ -21,7 +21,7 @@ public partial class Admin_Class : System.Web.UI.Page
         }
         if (!IsPostBack)
         {
-             Purview p = new Purview(new User().getUserPruview(isLogin.getUser()));
+             Purview p = new Purview(new User().getUserPurview(isLogin.getUser()));
         if(!p.ClassLook())
         {
           Context.Response.Write("你没有查看权限！");
@@ -29,7 +29,7 @@ public partial class Admin_Class : System.Web.UI.Page
         }
         pviewlist.AppendLine("var ClassLook = "+p.ClassLook().ToString().ToLower()+";");
         pviewlist.AppendLine("var ClassAdd = "+p.ClassAdd().ToString().ToLower()+";");
-        pviewlist.AppendLine("var ClassEidt = " + p.ClassEidt().ToString().ToLower() + ";");
+        pviewlist.AppendLine("var ClassEdit = " + p.ClassEdit().ToString().ToLower() + ";");
         pviewlist.AppendLine("var ClassDelete = " + p.ClassDelete().ToString().ToLower() + ";");
                
 

@@ -22,7 +22,7 @@ public partial class Admin_Department : System.Web.UI.Page
         {
             Department d = new Department();
             PageCount = d.SelectCount();
-            Purview p=new Purview(new User().getUserPruview(isLogin.getUser()));
+            Purview p=new Purview(new User().getUserPurview(isLogin.getUser()));
             if(!p.DepartmentInsert())
             {
                 Context.Response.Write("你没有录入系部的权限！");

@@ -16,7 +16,7 @@ public partial class Admin_DingGangsxSet : System.Web.UI.Page
       {
           isLogin.back(Page);
       }
-        Purview p = new Purview(new User().getUserPruview(isLogin.getUser()));
+        Purview p = new Purview(new User().getUserPurview(isLogin.getUser()));
         if(!p.DGXXEdit())
         {
           Context.Response.Write("你没有设置顶岗实习标准的权限！");

@@ -29,7 +29,7 @@ public abstract class ListHandler : IHttpHandler
         }
         else
         {
-            P = new Purview(new User().getUserPruview(isLogin.getUser()));
+            P = new Purview(new User().getUserPurview(isLogin.getUser()));
             result = Do(this["action"]) ?? Error("未知的操作！");
         }
         context.Response.ContentType = "application/json";

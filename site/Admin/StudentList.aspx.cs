@@ -65,7 +65,7 @@ public partial class Admin_StudentList : System.Web.UI.Page
                count = S.SelectCount();
                 ClassOption();
                 BuilderDepartment();
-                UserPuview();
+                UserPurview();
 
  pmtlist.AppendLine("var  username= '" +  Server.UrlDecode(isLogin.getUserName()) + "';");
   pmtlist.AppendLine("var StudentLook = " + StudentLook.ToString().ToLower() + ";"); 
@@ -107,9 +107,9 @@ public partial class Admin_StudentList : System.Web.UI.Page
             }
 
     }
-    public void UserPuview()
+    public void UserPurview()
     {
-        Purview p = new Purview(new User().getUserPruview(isLogin.getUser()));
+        Purview p = new Purview(new User().getUserPurview(isLogin.getUser()));
 
         this.StudentLook = p.StudentLook();
         if (!StudentLook)

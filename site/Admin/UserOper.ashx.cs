@@ -15,7 +15,7 @@ public class UserOperHandler : ListHandler
             case "list":
                 return Allow(P.UserLook(), () => List(u.SelectCount(), u.SelectAll(10, PageIndex)));
             case "get":
-                return Allow(P.UserEidt(), () =>
+                return Allow(P.UserEdit(), () =>
                 {
                     DataRow dr = u.SelectUpdate(this["id"]);
                     if (dr != null)
@@ -29,7 +29,7 @@ public class UserOperHandler : ListHandler
                     ? Error("该用户名已存在！")
                     : Result(u.Insert(this["TeacherName"], this["UserName"], this["PassWord"], this["Beizhu"]) != null, "已添加！", "添加失败！"));
             case "edit":
-                return Allow(P.UserEidt(), () =>
+                return Allow(P.UserEdit(), () =>
                 {
                     if (u.isExist(this["UserName"], this["id"]))
                     {
@@ -41,13 +41,13 @@ public class UserOperHandler : ListHandler
                     return Result(isok, "已保存！", "保存失败！");
                 });
             case "delete":
-                return Allow(P.UserDelete(), () => u.isTeahcerClass(this["ids"])
+                return Allow(P.UserDelete(), () => u.isTeacherClass(this["ids"])
                     ? Error("所选用户中有班主任，请先为其班级另选班主任！")
                     : Deleted(u.Delete(this["ids"])));
             case "rights":
-                return Allow(P.UserPuviewEdit(), () => new Dictionary<string, object> { { "purview", u.getUserPruview(this["id"]) } });
+                return Allow(P.UserPurviewEdit(), () => new Dictionary<string, object> { { "purview", u.getUserPurview(this["id"]) } });
             case "saverights":
-                return Allow(P.UserPuviewEdit(), () => Result(u.UserPurview(this["purview"], this["id"]), "已保存权限！", "保存失败！"));
+                return Allow(P.UserPurviewEdit(), () => Result(u.UserPurview(this["purview"], this["id"]), "已保存权限！", "保存失败！"));
             case "enter":
                 return Allow(P.UserEnterSet(), () => Result(u.setEnter(this["id"], this["enter"]), this["enter"] == "1" ? "已禁止该用户登录！" : "已允许该用户登录！", "设置失败！"));
         }

@@ -19,7 +19,7 @@ public partial class Admin_UserOper : System.Web.UI.Page
      }
      if (!IsPostBack)
      {
-        Purview p = new Purview(new User().getUserPruview(isLogin.getUser()));
+        Purview p = new Purview(new User().getUserPurview(isLogin.getUser()));
         if(!p.UserLook())
         {
           Context.Response.Write("你没有查看权限！");
@@ -27,8 +27,8 @@ public partial class Admin_UserOper : System.Web.UI.Page
         }
         pviewlist.AppendLine("var UserAdd = " + p.UserAdd().ToString().ToLower() + ";");
         pviewlist.AppendLine("var UserDelete = " + p.UserDelete().ToString().ToLower() + ";");
-        pviewlist.AppendLine("var UserEdit = " + p.UserEidt().ToString().ToLower() + ";");
-        pviewlist.AppendLine("var UserPurviewEidt = " + p.UserPuviewEdit().ToString().ToLower() + ";");
+        pviewlist.AppendLine("var UserEdit = " + p.UserEdit().ToString().ToLower() + ";");
+        pviewlist.AppendLine("var UserPurviewEdit = " + p.UserPurviewEdit().ToString().ToLower() + ";");
         pviewlist.AppendLine("var UserEnterSet = " + p.UserEnterSet().ToString().ToLower() + ";");   
         
         User u = new User();

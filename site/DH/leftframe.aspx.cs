@@ -16,7 +16,7 @@ public partial class DH_leftframe : System.Web.UI.Page
         {
             // Rights are loaded only for a signed-in user, so pview stays null when the check
             // fails.
-            pview = new DataOper.Purview(new DataOper.User().getUserPruview(isLogin.getUser()));
+            pview = new DataOper.Purview(new DataOper.User().getUserPurview(isLogin.getUser()));
         }
         else
         {

@@ -19,7 +19,7 @@
 <%= pviewlist %>
 var list = new ListPage('Class.ashx', <%= PageCount %>, 'ClassID',
     [['LearnLevel', '学制'], ['ClassName', '班级名称'], ['ClassTeacher', '班主任'], ['department', '系部'], ['beizhu', '备注']],
-    'list', 'form', ClassEidt);
+    'list', 'form', ClassEdit);
 show('btnAdd', ClassAdd);
 show('btnDelete', ClassDelete);
 list.load(1);

@@ -36,7 +36,7 @@ var list = new ListPage('UserOper.ashx', <%= PageCount %>, 'UserID', [['TeacherN
     ['Enter', '登录', function (row) {
         return (row.Enter ? '已禁止' : '允许') + (UserEnterSet ? ' <a href="javascript:;" onclick="setEnter(' + row.UserID + ',' + (row.Enter ? 0 : 1) + ')">' + (row.Enter ? '允许登录' : '禁止登录') + '</a>' : '');
     }],
-    ['Purview', '权限', function (row) { return UserPurviewEidt ? '<a href="javascript:;" onclick="editRights(' + row.UserID + ',\'' + text(row.TeacherName).replace(/'/g, '') + '\')">设置权限</a>' : ''; }]],
+    ['Purview', '权限', function (row) { return UserPurviewEdit ? '<a href="javascript:;" onclick="editRights(' + row.UserID + ',\'' + text(row.TeacherName).replace(/'/g, '') + '\')">设置权限</a>' : ''; }]],
     'list', 'form', UserEdit);
 show('btnAdd', UserAdd);
 show('btnDelete', UserDelete);

@@ -6,7 +6,7 @@ namespace DataOper
     /// <summary>
     /// Data access for J1_JZFK, the parent feedback text kept per student and term, keyed by CID.
     /// </summary>
-    public class ZJFK
+    public class JZFK
     {
         /// <summary>
         /// 添加数据
