@@ -184,8 +184,7 @@ namespace DataOper
             string sql = "SELECT COUNT(*) FROM [J1_Class] {0}";
             string Whereadd = string.IsNullOrEmpty(searchExpression) ? string.Empty : " WHERE " + searchExpression;
             sql = string.Format(sql, Whereadd);
-            int i = Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sql));
-            return i;
+            return Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sql));
         }
 
         public DataTable GetData(int pageSize, int startIndex, string orderByColumn, string searchExpression)
@@ -197,9 +196,7 @@ namespace DataOper
             string orderBy = string.IsNullOrEmpty(orderByColumn) ? string.Empty : "ORDER BY " + orderByColumn;
             string Whereadd = string.IsNullOrEmpty(searchExpression) ? string.Empty : "WHERE " + searchExpression;
             sql = string.Format(sql, Whereadd, orderBy, startIndex + 1, startIndex + pageSize);
-            DataTable dt = SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sql);
-
-            return dt;
+            return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sql);
         }
         #endregion
         /// <summary>

@@ -165,8 +165,7 @@ namespace DataOper
         public DataTable Fill()
         {
             string sqlstr = "SELECT [CID], [DepartmentName] FROM [J1_Department] ";
-            DataTable dt = SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr);
-            return dt;
+            return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr);
         }
         //_____________________________________________________________________
         /// 选择部门名称

@@ -25,15 +25,15 @@ namespace DataOper
         public static void Reload(Page page, string message, params string[] param)
         {
             string format = "<script>alert(\"{0}\");window.location.href='{1}';</script>";
-            string str3 = "<script>window.location.href=\"{0}\";</script>";
-            string str4 = page.Request.Url.OriginalString;
+            string locationFormat = "<script>window.location.href=\"{0}\";</script>";
+            string url = page.Request.Url.OriginalString;
             if ((param != null) && (param.Length > 0))
             {
                 if (page.Request.Url.OriginalString.IndexOf("?") != -1)
                 {
                     for (int i = 0; i < param.Length; i++)
                     {
-                        str4 = str4 + "&" + param[i];
+                        url = url + "&" + param[i];
                     }
                 }
                 else
@@ -42,25 +42,25 @@ namespace DataOper
                     {
                         if (i == 0)
                         {
-                            str4 = str4 + "?" + param[i];
+                            url = url + "?" + param[i];
                         }
                         else
                         {
-                            str4 = str4 + "&" + param[i];
+                            url = url + "&" + param[i];
                         }
                     }
                 }
             }
-            str4 = HttpUtility.JavaScriptStringEncode(str4);
-            string str = string.IsNullOrEmpty(message) ? string.Format(str3, str4) : string.Format(format, message, str4);
-            page.Response.Write(str);
+            url = HttpUtility.JavaScriptStringEncode(url);
+            string script = string.IsNullOrEmpty(message) ? string.Format(locationFormat, url) : string.Format(format, message, url);
+            page.Response.Write(script);
             page.Response.End();
         }
 
         public static void Location(Page page, string url, string message, params string[] param)
         {
             string format = "<script>alert(\"{0}\");window.location.href='{1}';</script>";
-            string str2 = "<script>window.location.href=\"{0}\";</script>";
+            string locationFormat = "<script>window.location.href=\"{0}\";</script>";
             if ((param != null) && (param.Length > 0))
             {
                 for (int i = 0; i < param.Length; i++)
@@ -75,16 +75,16 @@ namespace DataOper
                     }
                 }
             }
-            string str = string.IsNullOrEmpty(message) ? string.Format(str2, url) : string.Format(format, message, url);
-            page.Response.Write(str);
+            string script = string.IsNullOrEmpty(message) ? string.Format(locationFormat, url) : string.Format(format, message, url);
+            page.Response.Write(script);
             page.Response.End();
         }
 
         public static void FillDwList(DataTable data, ListControl ddlist, bool isInsertSelect)
         {
             DataView defaultView = data.DefaultView;
-            ddlist.DataValueField = defaultView.Table.Columns[0].Caption.ToString();
-            ddlist.DataTextField = defaultView.Table.Columns[1].Caption.ToString();
+            ddlist.DataValueField = defaultView.Table.Columns[0].Caption;
+            ddlist.DataTextField = defaultView.Table.Columns[1].Caption;
             ddlist.DataSource = defaultView;
             ddlist.DataBind();
             if (isInsertSelect)
@@ -158,7 +158,7 @@ namespace DataOper
 
         public static string CodeID(int id)
         {
-            return Convert.ToString(Convert.ToInt64(id.ToString() + DateTime.Now.ToString("yyMMddhh")), 0x10);
+            return Convert.ToString(Convert.ToInt64(id.ToString() + DateTime.Now.ToString("yyMMddhh")), 16);
         }
 
         public static string AllSelectItem(GridView Gridview, string chekName, string key, bool isChar)
@@ -181,14 +181,13 @@ namespace DataOper
                     builder.Append(',');
                 }
             }
-            string str = builder.ToString();
-            return ((str == "") ? str : str.Substring(0, str.Length - 1));
+            string keys = builder.ToString();
+            return ((keys == "") ? keys : keys.Substring(0, keys.Length - 1));
         }
 
         public static string MD5(string Password)
         {
-            string str = FormsAuthentication.HashPasswordForStoringInConfigFile(Password, "MD5");
-            return str;
+            return FormsAuthentication.HashPasswordForStoringInConfigFile(Password, "MD5");
         }
 
         public static string ExportTable(DataSet ds)
@@ -206,15 +205,15 @@ namespace DataOper
                 foreach (DataRow row in table.Rows)
                 {
                     builder.Append("<tr>");
-                    foreach (DataColumn column2 in table.Columns)
+                    foreach (DataColumn column in table.Columns)
                     {
-                        if (column2.ColumnName.Equals("证件编号") || column2.ColumnName.Equals("报名编号"))
+                        if (column.ColumnName.Equals("证件编号") || column.ColumnName.Equals("报名编号"))
                         {
-                            builder.Append("<td style=\"vnd.ms-excel.numberformat:@\">" + row[column2].ToString() + "</td>");
+                            builder.Append("<td style=\"vnd.ms-excel.numberformat:@\">" + row[column].ToString() + "</td>");
                         }
                         else
                         {
-                            builder.Append("<td>" + row[column2].ToString() + "</td>");
+                            builder.Append("<td>" + row[column].ToString() + "</td>");
                         }
                     }
                     builder.Append("</tr>");
@@ -239,25 +238,25 @@ namespace DataOper
 
         public static void Upload(FileUpload myFileUpload, string[] allowExtensions, int maxLength, string savePath, string saveName)
         {
-            bool flag = false;
+            bool allowed = false;
             if (myFileUpload.HasFile)
             {
-                if ((myFileUpload.PostedFile.ContentLength / 0x400) / 0x400 >= maxLength)
+                if ((myFileUpload.PostedFile.ContentLength / 1024) / 1024 >= maxLength)
                 {
                     throw new Exception("只能上传小于" + maxLength + "M的文件！");
                 }
                 string extension = System.IO.Path.GetExtension(myFileUpload.FileName);
                 extension = extension.ToLower();
-                string str = "";
+                string extensions = "";
                 for (int i = 0; i < allowExtensions.Length; i++)
                 {
-                    str = str + ((i == (allowExtensions.Length - 1)) ? allowExtensions[i] : (allowExtensions[i] + ","));
+                    extensions = extensions + ((i == (allowExtensions.Length - 1)) ? allowExtensions[i] : (allowExtensions[i] + ","));
                     if (extension == allowExtensions[i])
                     {
-                        flag = true;
+                        allowed = true;
                     }
                 }
-                if (flag)
+                if (allowed)
                 {
                     try
                     {
@@ -271,7 +270,7 @@ namespace DataOper
                 }
                 else
                 {
-                    throw new Exception("文件格式不符，可以上传的文件格式为：" + str);
+                    throw new Exception("文件格式不符，可以上传的文件格式为：" + extensions);
                 }
             }
             else

@@ -67,8 +67,7 @@ namespace DataOper
             SqlParameter ID_para = new SqlParameter("@ID", SqlDbType.Int);
             ID_para.Value = studentid;
 
-            DataTable dt = SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, SqlString, ID_para);
-            return dt;   
+            return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, SqlString, ID_para);
         }
         public DataTable SelectAll()
         {

@@ -9,44 +9,44 @@ namespace DataOper
     {
         public object Insert(object TeacherName, object UserName, object PassWord, object Beizhu)
         {
-            string str2 = " INSERT INTO [J1_User] ([TeacherName], [UserName], [PassWord], [Beizhu]) VALUES (@TeacherName, @UserName, @PassWord, @Beizhu) SELECT SCOPE_IDENTITY() as ID;";
-            SqlParameter parameterValue = new SqlParameter("@TeacherName", SqlDbType.NVarChar) {
+            string sqlstr = " INSERT INTO [J1_User] ([TeacherName], [UserName], [PassWord], [Beizhu]) VALUES (@TeacherName, @UserName, @PassWord, @Beizhu) SELECT SCOPE_IDENTITY() as ID;";
+            SqlParameter prmTeacherName = new SqlParameter("@TeacherName", SqlDbType.NVarChar) {
                 Value = TeacherName
             };
-            SqlParameter parameter2 = new SqlParameter("@UserName", SqlDbType.NVarChar) {
+            SqlParameter prmUserName = new SqlParameter("@UserName", SqlDbType.NVarChar) {
                 Value = UserName
             };
-            SqlParameter parameter3 = new SqlParameter("@PassWord", SqlDbType.NVarChar) {
+            SqlParameter prmPassWord = new SqlParameter("@PassWord", SqlDbType.NVarChar) {
                 Value = Oper.MD5(PassWord.ToString().Trim().ToLower())
             };
-            SqlParameter parameter4 = new SqlParameter("@Beizhu", SqlDbType.NVarChar) {
+            SqlParameter prmBeizhu = new SqlParameter("@Beizhu", SqlDbType.NVarChar) {
                 Value = Beizhu
             };
-            object obj2 = SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, str2, new SqlParameter[] { parameterValue, parameter2, parameter3, parameter4 });
-            if (!Convert.IsDBNull(obj2) && (obj2 != null))
+            object ID = SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmTeacherName, prmUserName, prmPassWord, prmBeizhu });
+            if (!Convert.IsDBNull(ID) && (ID != null))
             {
-                return obj2;
+                return ID;
             }
             return null;
         }
 
         public bool Update(object TeacherName, object UserName, object Beizhu, object UserID)
         {
-            string str = " UPDATE [J1_User] SET [TeacherName] = @TeacherName,[UserName]=@UserName, [Beizhu] = @Beizhu WHERE [UserID] = @UserID ";
-            SqlParameter parameterValue = new SqlParameter("@TeacherName", SqlDbType.NVarChar) {
+            string sqlstr = " UPDATE [J1_User] SET [TeacherName] = @TeacherName,[UserName]=@UserName, [Beizhu] = @Beizhu WHERE [UserID] = @UserID ";
+            SqlParameter prmTeacherName = new SqlParameter("@TeacherName", SqlDbType.NVarChar) {
                 Value = TeacherName
             };
-            SqlParameter parameter2 = new SqlParameter("@Beizhu", SqlDbType.NVarChar) {
+            SqlParameter prmBeizhu = new SqlParameter("@Beizhu", SqlDbType.NVarChar) {
                 Value = Beizhu
             };
-            SqlParameter parameter3 = new SqlParameter("@UserName", SqlDbType.NVarChar) {
+            SqlParameter prmUserName = new SqlParameter("@UserName", SqlDbType.NVarChar) {
                 Value = UserName
             };
-            SqlParameter parameter4 = new SqlParameter("@UserID", SqlDbType.Int) {
+            SqlParameter prmUserID = new SqlParameter("@UserID", SqlDbType.Int) {
                 Value = UserID
             };
-            int num = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue, parameter3, parameter2, parameter4 });
-            if (num > 0)
+            int result = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmTeacherName, prmUserName, prmBeizhu, prmUserID });
+            if (result > 0)
             {
                 return true;
             }
@@ -55,24 +55,24 @@ namespace DataOper
 
         public bool Update(object TeacherName, object UserName, object PassWord, object Beizhu, object UserID)
         {
-            SqlParameter parameterValue = new SqlParameter("@UserID", SqlDbType.Int) {
+            SqlParameter prmUserID = new SqlParameter("@UserID", SqlDbType.Int) {
                 Value = UserID
             };
-            SqlParameter parameter2 = new SqlParameter("@TeacherName", SqlDbType.NVarChar) {
+            SqlParameter prmTeacherName = new SqlParameter("@TeacherName", SqlDbType.NVarChar) {
                 Value = TeacherName
             };
-            SqlParameter parameter3 = new SqlParameter("@Beizhu", SqlDbType.NVarChar) {
+            SqlParameter prmBeizhu = new SqlParameter("@Beizhu", SqlDbType.NVarChar) {
                 Value = Beizhu
             };
-            SqlParameter parameter4 = new SqlParameter("@UserName", SqlDbType.NVarChar) {
+            SqlParameter prmUserName = new SqlParameter("@UserName", SqlDbType.NVarChar) {
                 Value = UserName
             };
-            SqlParameter parameter5 = new SqlParameter("@PassWord", SqlDbType.NVarChar) {
+            SqlParameter prmPassWord = new SqlParameter("@PassWord", SqlDbType.NVarChar) {
                 Value = Oper.MD5(PassWord.ToString().Trim().ToLower())
             };
-            string str = " UPDATE [J1_User] SET [TeacherName] = @TeacherName,[UserName]=@UserName,[PassWord] = @PassWord, [Beizhu] = @Beizhu WHERE [UserID] = @UserID ";
-            int num = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameter2, parameter4, parameter5, parameter3, parameterValue });
-            if (num > 0)
+            string sqlstr = " UPDATE [J1_User] SET [TeacherName] = @TeacherName,[UserName]=@UserName,[PassWord] = @PassWord, [Beizhu] = @Beizhu WHERE [UserID] = @UserID ";
+            int result = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmTeacherName, prmUserName, prmPassWord, prmBeizhu, prmUserID });
+            if (result > 0)
             {
                 return true;
             }
@@ -81,11 +81,11 @@ namespace DataOper
 
         public DataRow SelectUpdate(object id)
         {
-            string str = "SELECT [TeacherName], [UserName], [PassWord], [Beizhu] FROM [J1_User] where [UserID]=@ID AND UserID<>1";
-            SqlParameter parameterValue = new SqlParameter("@ID", SqlDbType.Int) {
+            string sqlstr = "SELECT [TeacherName], [UserName], [PassWord], [Beizhu] FROM [J1_User] where [UserID]=@ID AND UserID<>1";
+            SqlParameter prmID = new SqlParameter("@ID", SqlDbType.Int) {
                 Value = id
             };
-            DataTable table = SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue });
+            DataTable table = SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmID });
             if (table.Rows.Count > 0)
             {
                 return table.Rows[0];
@@ -95,17 +95,17 @@ namespace DataOper
 
         public DataTable SelectAll(int pageSize, int pageindex)
         {
-            int num = this.SelectCount();
-            int num2 = pageSize;
-            int num3 = pageSize * pageindex;
-            if (num < num3)
+            int count = this.SelectCount();
+            int PageSize = pageSize;
+            int PageIndex = pageSize * pageindex;
+            if (count < PageIndex)
             {
-                num2 -= num3 - num;
+                PageSize -= PageIndex - count;
             }
-            if (num2 > 0)
+            if (PageSize > 0)
             {
-                string str = "Select * From (select Top " + num2 + " * From (Select Top " + (pageSize * pageindex) + "  [UserID], [TeacherName], [UserName],  [Beizhu],[Purview],[Enter] From  [J1_User] Where UserID<>1 order by UserID) AS T order by UserID desc) as A";
-                return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, str, new SqlParameter[0]);
+                string sqlstr = "Select * From (select Top " + PageSize + " * From (Select Top " + (pageSize * pageindex) + "  [UserID], [TeacherName], [UserName],  [Beizhu],[Purview],[Enter] From  [J1_User] Where UserID<>1 order by UserID) AS T order by UserID desc) as A";
+                return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr);
             }
             return new DataTable();
         }
@@ -117,9 +117,9 @@ namespace DataOper
             {
                 return false;
             }
-            string str = " DELETE FROM [J1_User] WHERE [UserID] In(" + ids + ") AND UserID<>1";
-            int num = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, str, new SqlParameter[0]);
-            if (num > 0)
+            string sqlstr = " DELETE FROM [J1_User] WHERE [UserID] In(" + ids + ") AND UserID<>1";
+            int result = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, sqlstr);
+            if (result > 0)
             {
                 return true;
             }
@@ -128,12 +128,12 @@ namespace DataOper
 
         public bool isExist(string Username)
         {
-            string str = "Select Count(*) From [J1_User] where [UserName] = @Username";
-            SqlParameter parameterValue = new SqlParameter("@Username", SqlDbType.NVarChar) {
+            string sqlstr = "Select Count(*) From [J1_User] where [UserName] = @Username";
+            SqlParameter prmUsername = new SqlParameter("@Username", SqlDbType.NVarChar) {
                 Value = Username.Trim()
             };
-            int num = Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue }));
-            if (num > 0)
+            int result = Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmUsername }));
+            if (result > 0)
             {
                 return true;
             }
@@ -142,15 +142,15 @@ namespace DataOper
 
         public bool isExist(string Username, string key)
         {
-            string str = "Select Count(*) From [J1_User] where [UserName] = @Username And UserID<>@UserID";
-            SqlParameter parameterValue = new SqlParameter("@Username", SqlDbType.NVarChar) {
+            string sqlstr = "Select Count(*) From [J1_User] where [UserName] = @Username And UserID<>@UserID";
+            SqlParameter prmUsername = new SqlParameter("@Username", SqlDbType.NVarChar) {
                 Value = Username.Trim()
             };
-            SqlParameter parameter2 = new SqlParameter("@UserID", SqlDbType.Int) {
+            SqlParameter prmUserID = new SqlParameter("@UserID", SqlDbType.Int) {
                 Value = key
             };
-            int num = Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue, parameter2 }));
-            if (num > 0)
+            int result = Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmUsername, prmUserID }));
+            if (result > 0)
             {
                 return true;
             }
@@ -159,29 +159,29 @@ namespace DataOper
 
         public DataTable Select(string column, string value)
         {
-            string str = "Select [UserID], [TeacherName], [UserName], [PassWord], [Beizhu] From [J1_User] where {0} =@Value";
+            string sqlstr = "Select [UserID], [TeacherName], [UserName], [PassWord], [Beizhu] From [J1_User] where {0} =@Value";
             if (column != "")
             {
-                SqlParameter parameterValue = new SqlParameter("@Value", SqlDbType.NVarChar) {
+                SqlParameter prmValue = new SqlParameter("@Value", SqlDbType.NVarChar) {
                     Value = value
                 };
-                str = string.Format(str, column);
-                return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue });
+                sqlstr = string.Format(sqlstr, column);
+                return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmValue });
             }
             return null;
         }
 
         public bool UserPurview(string p, object userid)
         {
-            string str = "Update J1_User set Purview =@Purview Where UserID=@UserID";
-            SqlParameter parameterValue = new SqlParameter("@Purview", SqlDbType.NVarChar) {
+            string sqlstr = "Update J1_User set Purview =@Purview Where UserID=@UserID";
+            SqlParameter prmPurview = new SqlParameter("@Purview", SqlDbType.NVarChar) {
                 Value = p
             };
-            SqlParameter parameter2 = new SqlParameter("@UserID", SqlDbType.Int) {
+            SqlParameter prmUserID = new SqlParameter("@UserID", SqlDbType.Int) {
                 Value = userid
             };
-            int num = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue, parameter2 });
-            if (num > 0)
+            int result = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmPurview, prmUserID });
+            if (result > 0)
             {
                 return true;
             }
@@ -190,23 +190,23 @@ namespace DataOper
 
         public string getUserPurview(object userid)
         {
-            string str = "Select Purview From J1_User where UserID =@UserID";
-            SqlParameter parameterValue = new SqlParameter("@UserID", SqlDbType.Int) {
+            string sqlstr = "Select Purview From J1_User where UserID =@UserID";
+            SqlParameter prmUserID = new SqlParameter("@UserID", SqlDbType.Int) {
                 Value = userid
             };
-            return Convert.ToString(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue }));
+            return Convert.ToString(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmUserID }));
         }
 
         public DataRow Login(string username, string password)
         {
-            string str = "SELECT TeacherName,UserID,[Enter] FROM [J1_User] where [UserName]=@username And Password =@Password  ";
-            SqlParameter parameterValue = new SqlParameter("@username", SqlDbType.NVarChar) {
+            string sqlstr = "SELECT TeacherName,UserID,[Enter] FROM [J1_User] where [UserName]=@username And Password =@Password  ";
+            SqlParameter prmusername = new SqlParameter("@username", SqlDbType.NVarChar) {
                 Value = username
             };
-            SqlParameter parameter2 = new SqlParameter("@Password", SqlDbType.NVarChar) {
+            SqlParameter prmPassword = new SqlParameter("@Password", SqlDbType.NVarChar) {
                 Value = Oper.MD5(password.Trim().ToLower())
             };
-            DataTable table = SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue, parameter2 });
+            DataTable table = SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmusername, prmPassword });
             if (table.Rows.Count > 0)
             {
                 return table.Rows[0];
@@ -216,37 +216,36 @@ namespace DataOper
 
         public int SelectCount()
         {
-            string str = "SELECT COUNT(*) FROM [J1_User] Where UserID<>1 ";
-            return Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, str));
+            string sqlstr = "SELECT COUNT(*) FROM [J1_User] Where UserID<>1 ";
+            return Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sqlstr));
         }
 
         public DataTable GetData(int pageSize, int startIndex, string orderByColumn, string searchExpression)
         {
             string sql = "Select * From (Select (Select Count(*)+1 From (Select [UserID] From J1_User {0}) as U2 where  U1.UserID>U2.UserID ) as rownum, [UserID], [TeacherName], [UserName], [PassWord], [Beizhu],[Purview] FROM [J1_User] as U1 {0}) as A   WHERE A.rownum BETWEEN {2} AND {3} {1} ";
-            string str3 = string.IsNullOrEmpty(orderByColumn) ? string.Empty : ("ORDER BY " + orderByColumn);
-            string str4 = string.IsNullOrEmpty(searchExpression) ? string.Empty : ("WHERE " + searchExpression);
-            sql = string.Format(sql, str4, str3, startIndex + 1, startIndex + pageSize);
-            DataTable table = SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sql, new SqlParameter[0]);
-            return table;
+            string orderBy = string.IsNullOrEmpty(orderByColumn) ? string.Empty : ("ORDER BY " + orderByColumn);
+            string Whereadd = string.IsNullOrEmpty(searchExpression) ? string.Empty : ("WHERE " + searchExpression);
+            sql = string.Format(sql, Whereadd, orderBy, startIndex + 1, startIndex + pageSize);
+            return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sql);
         }
 
         public DataTable Fill()
         {
-            string str = "Select [UserID], [TeacherName] From [J1_User] where UserID<>1 ";
-            return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, str, new SqlParameter[0]);
+            string sqlstr = "Select [UserID], [TeacherName] From [J1_User] where UserID<>1 ";
+            return SqlHelper.DataTable(SqlHelper.conn, CommandType.Text, sqlstr);
         }
 
         public bool setEnter(object id, object enter)
         {
-            string str = "Update  [J1_User] set Enter=@Enter where UserID=@UserID";
-            SqlParameter parameterValue = new SqlParameter("@Enter", SqlDbType.Bit) {
+            string sqlstr = "Update  [J1_User] set Enter=@Enter where UserID=@UserID";
+            SqlParameter prmEnter = new SqlParameter("@Enter", SqlDbType.Bit) {
                 Value = enter.ToString() == "1"
             };
-            SqlParameter parameter2 = new SqlParameter("@UserID", SqlDbType.Int) {
+            SqlParameter prmUserID = new SqlParameter("@UserID", SqlDbType.Int) {
                 Value = id
             };
-            int num = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue, parameter2 });
-            if (num > 0)
+            int result = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmEnter, prmUserID });
+            if (result > 0)
             {
                 return true;
             }
@@ -260,9 +259,9 @@ namespace DataOper
             {
                 return false;
             }
-            string str = "Select Count(*) From [J1_Class] where ClassTeacher IN(" + ids + ")";
-            int num = Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, str));
-            if (num > 0)
+            string sqlstr = "Select Count(*) From [J1_Class] where ClassTeacher IN(" + ids + ")";
+            int result = Convert.ToInt32(SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sqlstr));
+            if (result > 0)
             {
                 return true;
             }
@@ -271,29 +270,29 @@ namespace DataOper
 
         public object getName(string classteacher)
         {
-            string str = "Select TeacherName From J1_User where UserID=@UserID";
-            SqlParameter parameterValue = new SqlParameter("@UserID", SqlDbType.Int) {
+            string sqlstr = "Select TeacherName From J1_User where UserID=@UserID";
+            SqlParameter prmUserID = new SqlParameter("@UserID", SqlDbType.Int) {
                 Value = classteacher
             };
-            object obj2 = SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameterValue });
-            if (!Convert.IsDBNull(obj2) && (obj2 != null))
+            object name = SqlHelper.ExecuteScalar(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmUserID });
+            if (!Convert.IsDBNull(name) && (name != null))
             {
-                return obj2.ToString();
+                return name.ToString();
             }
             return "";
         }
 
         public bool UpdatePs(object userid, object newPassword)
         {
-            SqlParameter parameterValue = new SqlParameter("@UserID", SqlDbType.Int) {
+            SqlParameter prmUserID = new SqlParameter("@UserID", SqlDbType.Int) {
                 Value = userid
             };
-            SqlParameter parameter2 = new SqlParameter("@PassWord", SqlDbType.NVarChar) {
+            SqlParameter prmPassWord = new SqlParameter("@PassWord", SqlDbType.NVarChar) {
                 Value = Oper.MD5(newPassword.ToString().Trim().ToLower())
             };
-            string str = " UPDATE [J1_User] SET [PassWord] = @PassWord WHERE [UserID] = @UserID ";
-            int num = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, str, new SqlParameter[] { parameter2, parameterValue });
-            if (num > 0)
+            string sqlstr = " UPDATE [J1_User] SET [PassWord] = @PassWord WHERE [UserID] = @UserID ";
+            int result = SqlHelper.ExecuteNonQuery(SqlHelper.conn, CommandType.Text, sqlstr, new SqlParameter[] { prmPassWord, prmUserID });
+            if (result > 0)
             {
                 return true;
             }
