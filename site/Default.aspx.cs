@@ -13,20 +13,15 @@ public partial class _Default : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!IsPostBack)
-        {
-
-            string qqs = Guid.NewGuid().ToString();
-        }
     }
     protected void btn_sumbit_Click(object sender, EventArgs e)
     {
         string yzm = txtYZM.Text;
-        object re = Session["CheckCode"];
+        object checkCode = Session["CheckCode"];
 
         Session["CheckCode"] = null;
-        ViewState["CheckCode"] = re;
-        if (re == null || yzm.ToLower() != ViewState["CheckCode"].ToString().ToLower())
+        ViewState["CheckCode"] = checkCode;
+        if (checkCode == null || yzm.ToLower() != ViewState["CheckCode"].ToString().ToLower())
         {
             DataOper.Oper.MessagePop(this, "验证码输入不正确!");
             return;
@@ -34,23 +29,23 @@ public partial class _Default : System.Web.UI.Page
 
 
         //获取用户名密码
-        string us = txtUsername.Text;
-        string ps = txtpassword.Text;
-        if (us == "" || ps == "")
+        string username = txtUsername.Text;
+        string password = txtpassword.Text;
+        if (username == "" || password == "")
         {
             return;
         }
         DataOper.User user = new DataOper.User();
-        DataRow dr = user.Login(us, ps);
+        DataRow dr = user.Login(username, password);
         if (dr == null)
         {
-            DataOper.Oper.Reload(this, "用户名或密码错误！", new string[0]);
+            DataOper.Oper.Reload(this, "用户名或密码错误！");
 
             return;
         }
         if (Convert.ToBoolean(dr["Enter"].ToString()))
         {
-            DataOper.Oper.Reload(this, "该用户已禁止登录！", new string[0]);
+            DataOper.Oper.Reload(this, "该用户已禁止登录！");
 
             return;
         }
@@ -58,11 +53,11 @@ public partial class _Default : System.Web.UI.Page
         HttpCookie cookie = new HttpCookie("@UserName");
         cookie.Value = isLogin.protectUser(dr["UserID"].ToString());
 
-        HttpCookie cookie2 = new HttpCookie("@Name");
-        cookie2.Value = HttpUtility.UrlEncode(dr["TeacherName"].ToString());
+        HttpCookie nameCookie = new HttpCookie("@Name");
+        nameCookie.Value = HttpUtility.UrlEncode(dr["TeacherName"].ToString());
 
         Response.AppendCookie(cookie);
-        Response.AppendCookie(cookie2);
+        Response.AppendCookie(nameCookie);
         Response.Redirect("DH/index.aspx",true);
 
     }

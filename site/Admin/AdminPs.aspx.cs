@@ -20,10 +20,10 @@ public partial class Admin_AdminPs : System.Web.UI.Page
     }
     protected void btnSubmit_Click(object sender, EventArgs e)
     {
-        string txtNewPsA = this.txtUsername.Text.Trim();
+        string username = this.txtUsername.Text.Trim();
         string txtOldPs = this.txtPassword.Text.Trim();
         User u = new User();
-       DataRow result = u.Login(txtNewPsA, txtOldPs); 
+       DataRow result = u.Login(username, txtOldPs); 
         if(result==null)
         {
           Oper.Reload(this,"用户名或密码错误");
@@ -37,8 +37,8 @@ public partial class Admin_AdminPs : System.Web.UI.Page
             return;          
         }
         
-        bool flag = u.UpdatePs(result["UserID"],txtNewPs);
-        if(flag)
+        bool isok = u.UpdatePs(result["UserID"],txtNewPs);
+        if(isok)
         {
         Oper.MessagePop(this,"已修改口令");
         return;

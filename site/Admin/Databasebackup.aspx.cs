@@ -50,17 +50,14 @@ public partial class Admin_Databasebackup : System.Web.UI.Page
 
         // Total bytes to read:
         long dataToRead;
-     
-        // Identify the file to download including its path.
-        string filepath = path;
 
         // Identify the file name.
-        string filename = System.IO.Path.GetFileName(filepath);
+        string filename = System.IO.Path.GetFileName(path);
 
         try
         {
             // Open the file.
-                 iStream = new System.IO.FileStream(filepath, System.IO.FileMode.Open,
+                 iStream = new System.IO.FileStream(path, System.IO.FileMode.Open,
                             System.IO.FileAccess.Read, System.IO.FileShare.Read);
 
 

@@ -30,8 +30,8 @@ public partial class Admin_DingGangsxSet : System.Web.UI.Page
     protected void btnSubmit_Click(object sender, EventArgs e)
     {
       string DGXZTJ = txtDGXZTJ.Text;
-      bool flag=new DGXX().Insert(DGXZTJ);
-      if(flag)
+      bool isok=new DGXX().Insert(DGXZTJ);
+      if(isok)
       {
       Oper.MessagePop(this, "已保存！");
     return;

@@ -74,9 +74,8 @@ public partial class DH_leftframe : System.Web.UI.Page
             return bui.ToString();
         }
         else
-        { System.Text.StringBuilder builder = new System.Text.StringBuilder();
-          builder.Append("var outlookbar=new outlook();\n");
-         return builder.ToString();
+        {
+         return "var outlookbar=new outlook();\n";
         }
     }
         
